@@ -1,0 +1,7 @@
+using UnityEngine;
+
+//检测和刺破物体
+public class Incisive : MonoBehaviour
+{
+    
+}
