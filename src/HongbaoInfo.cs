@@ -1,4 +1,5 @@
 using BayatGames.SaveGamePro;
+using EasyExcelGenerated;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,5 +1,6 @@
 using BayatGames.SaveGamePro;
 using DG.Tweening;
+using ETModel;
 using FairyGUI;
 using FUIFramework;
 using System.Collections;

@@ -33,6 +33,11 @@ public class MyGameInfo : Singleton<MyGameInfo>
     bool isDebugUM = true;
     static public bool IsDebug = true;
 
+    /// <summary>
+    /// Red envelope kinds; a level's win envelope is 1, the kind OpenHongbaoView pays by "hb_video".
+    /// </summary>
+    public enum HongbaoType { Circle = 1 }
+
     #region 碎纸机红
     public ReactiveProperty<bool> RedSection = new ReactiveProperty<bool>(true) ;
 

@@ -2,6 +2,7 @@ using UnityEngine;
 using FairyGUI;
 using System;
 using DG.Tweening;
+using ETModel;
 using FUIFramework;
 using Util;
 /// <summary>

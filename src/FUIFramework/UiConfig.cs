@@ -3,9 +3,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using FUIFramework.Controller;
-using FUIFramework.Modules;
-using UI;
 using UnityEngine.EventSystems;
 
 namespace FUIFramework

@@ -5,10 +5,8 @@
  * and GetSignInfo_order counts marked days while GetSignInfo_Skip counts calendar days. Nothing
  * reaches storage until SaveData is called.
  */
-using FUIFramework.Modules.Data;
 using System;
 using System.Collections.Generic;
-using Tool.Resource;
 using UnityEngine;
 namespace Tool.Utils.Sign
 {

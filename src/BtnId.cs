@@ -1,0 +1,7 @@
+/*
+ * Ids of the buttons whose first click is counted (MyGameInfo.IsClick).
+ */
+public enum BtnId
+{
+    time = 27,
+}
