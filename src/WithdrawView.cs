@@ -497,7 +497,7 @@ public class WithdrawView : UiBase
                         Singleton<AdControl>.Instance.SendEvent("0.3with");
                     }
                 }
-                if (UiCtrls["c1"].selectedIndex == 1)
+                else if (UiCtrls["c1"].selectedIndex == 1)
                 {
                     SuccUpdate2();
                     if (Singleton<MyGameInfo>.Instance.IsClick(444444) == false)
@@ -505,7 +505,7 @@ public class WithdrawView : UiBase
                         Singleton<AdControl>.Instance.SendEvent("0.5with", Singleton<MyGameInfo>.Instance.currLevel.ToString());
                     }
                 }
-                if (UiCtrls["c1"].selectedIndex == 2)
+                else if (UiCtrls["c1"].selectedIndex == 2)
                 {
                     SuccUpdate3();
                     if (Singleton<MyGameInfo>.Instance.IsClick(555555) == false)
