@@ -13,8 +13,6 @@ using Xunit;
 
 public class GameJobsTests : GameTest
 {
-    static MyGameInfo Info => Singleton<MyGameInfo>.Instance;
-
     /// <summary>
     /// Saves these player prefs as an earlier run left them, then starts the game.
     /// </summary>

@@ -66,6 +66,27 @@ public abstract class GameTest
         }
     }
 
+    protected static MyGameInfo Info => Util.Singleton<MyGameInfo>.Instance;
+
+    /// <summary>
+    /// What the game logs (Debug.Log, ads, sounds) while act runs.
+    /// </summary>
+    protected static string Log(Action act)
+    {
+        var old = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return log.ToString();
+    }
+
     /// <summary>
     /// The screen as the start program's show prints it.
     /// </summary>

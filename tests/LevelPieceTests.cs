@@ -30,23 +30,6 @@ public class LevelPieceTests : GameTest
         return go;
     }
 
-    // The game log (Debug.Log, sounds) written while act runs.
-    static string Log(Action act)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return log.ToString();
-    }
-
     static float Z(Transform t)
     {
         return (t.eulerAngles.z % 360 + 360) % 360;

@@ -24,17 +24,6 @@ public class LibraryTests : GameTest
 {
     const string SignKey = "GALLARIO_PUBLICK_GAME_SigninInfo";
 
-    // What the game logs while the action runs.
-    static string Log(Action action)
-    {
-        var old = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        action();
-        Console.SetOut(old);
-        return log.ToString();
-    }
-
     // Steps frames, in real time, until an answer from the network has come.
     static void Until(Func<bool> done)
     {

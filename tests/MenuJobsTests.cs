@@ -14,8 +14,6 @@ using Xunit;
 
 public class MenuJobsTests : GameTest
 {
-    static MyGameInfo Info => Singleton<MyGameInfo>.Instance;
-
     /// <summary>
     /// Starts a returning player (the first envelope taken, so MainView waits for btnPlay) with
     /// the given saved ints.
@@ -332,20 +330,8 @@ public class MenuJobsTests : GameTest
     public void ResumeShowsAnInterstitialFromTheSecondTime()
     {
         StartWith();
-        var log = new StringWriter();
-        var output = Console.Out;
-        Console.SetOut(log);
-        try
-        {
-            Do("pause\nresume");
-            Assert.DoesNotContain("game_awaken", log.ToString());
-            Do("pause\nresume");
-            Assert.Contains("AdControl.ShowIntAd game_awaken", log.ToString());
-        }
-        finally
-        {
-            Console.SetOut(output);
-        }
+        Assert.DoesNotContain("game_awaken", Log(() => Do("pause\nresume")));
+        Assert.Contains("AdControl.ShowIntAd game_awaken", Log(() => Do("pause\nresume")));
     }
 
     // Job 17

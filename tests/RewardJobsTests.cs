@@ -16,8 +16,6 @@ using Xunit;
 
 public class RewardJobsTests : GameTest
 {
-    static MyGameInfo Info => Singleton<MyGameInfo>.Instance;
-
     static HongbaoInfo Hongbao => Singleton<MyGameInfo>.Instance.hongbaoInfo;
 
     // Saved state of a player past the first envelope (the game opens on MainView); with date
@@ -56,6 +54,8 @@ public class RewardJobsTests : GameTest
         Assert.Matches("text n1 \"恭喜ID:\\d{6}提现(100|150|200)元\"", Screen);
         Do("click WithdrawView btnWithdraw");
         Assert.Equal("提现已提交，请注意微信消息！", Text("WithdrawView", "n56"));
+        // Only the paid tier moves the page on.
+        Assert.Contains("WithdrawView [c1=1]", Screen);
         // A second later the history from the stand-in settles the tiers: 0.3 done, 0.5 next.
         Do("wait 1.5");
         Assert.Equal(1, Info.GetWithdrawHistory("1"));
@@ -279,61 +279,49 @@ public class RewardJobsTests : GameTest
         PlayerPrefs.SetInt("panNum", 5);
         Start();
         Do("click MainView btnTurntable");
-        var log = new StringWriter();
-        var stdout = Console.Out;
-        Console.SetOut(log);
-        try
+        for (int spin = 0; spin < 6; spin++)
         {
-            for (int spin = 0; spin < 6; spin++)
+            float golds = Info.Golds;
+            int hints = Info.HaveHints, pigs = Hongbao.MyPigs;
+            bool skin = Info.HaveSkin("6");
+            // Five spins, then the gift they earn draws a prize the same way.
+            if (spin == 5)
             {
-                float golds = Info.Golds;
-                int hints = Info.HaveHints, pigs = Hongbao.MyPigs;
-                bool skin = Info.HaveSkin("6");
-                log.GetStringBuilder().Clear();
-                // Five spins, then the gift they earn draws a prize the same way.
-                if (spin < 5)
-                {
-                    Do("click TurntableView btnStartFree\nwait 5");
-                }
-                else
-                {
-                    Assert.Equal("点击领取神秘礼物！", Text("TurntableView", "txtGit"));
-                    Do("click TurntableView btnGetGit");
-                    Assert.Equal(0, Info.TurntableNum);
-                }
-                int slot = int.Parse(Regex.Match(log.ToString(), @"(?m)^(\d)\r?$").Groups[1].Value) + 1;
-                string screen = Screen;
-                switch (slot)
-                {
-                    case 1: case 3: case 7:
-                        // Cash, slot 1 paid double: grade 1 envelopes are 1.00-3.00.
-                        Assert.Contains("ObtainView", screen);
-                        Assert.InRange(Info.Golds - golds, slot == 1 ? 1.99f : 0.99f, slot == 1 ? 6.01f : 3.01f);
-                        break;
-                    case 2: case 5:
-                        Assert.Contains("GetPropView", screen);
-                        Assert.Equal(hints + (slot == 2 ? 2 : 1), Info.HaveHints);
-                        break;
-                    case 4:
-                        Assert.Contains("AcquirePigView", screen);
-                        Assert.Equal(pigs + 1, Hongbao.MyPigs);
-                        break;
-                    case 8:
-                        // Skin 6, or a hint once it is owned.
-                        Assert.Contains(skin ? "GetPropView" : "NewSkinView", screen);
-                        Assert.True(Info.HaveSkin("6"));
-                        Assert.Equal(hints + (skin ? 1 : 0), Info.HaveHints);
-                        break;
-                    default:
-                        Assert.Fail("slot " + slot);
-                        break;
-                }
-                ClosePrize();
+                Assert.Equal("点击领取神秘礼物！", Text("TurntableView", "txtGit"));
             }
-        }
-        finally
-        {
-            Console.SetOut(stdout);
+            string log = Log(() => Do(spin < 5 ? "click TurntableView btnStartFree\nwait 5" : "click TurntableView btnGetGit"));
+            if (spin == 5)
+            {
+                Assert.Equal(0, Info.TurntableNum);
+            }
+            int slot = int.Parse(Regex.Match(log, @"(?m)^(\d)\r?$").Groups[1].Value) + 1;
+            string screen = Screen;
+            switch (slot)
+            {
+                case 1: case 3: case 7:
+                    // Cash, slot 1 paid double: grade 1 envelopes are 1.00-3.00.
+                    Assert.Contains("ObtainView", screen);
+                    Assert.InRange(Info.Golds - golds, slot == 1 ? 1.99f : 0.99f, slot == 1 ? 6.01f : 3.01f);
+                    break;
+                case 2: case 5:
+                    Assert.Contains("GetPropView", screen);
+                    Assert.Equal(hints + (slot == 2 ? 2 : 1), Info.HaveHints);
+                    break;
+                case 4:
+                    Assert.Contains("AcquirePigView", screen);
+                    Assert.Equal(pigs + 1, Hongbao.MyPigs);
+                    break;
+                case 8:
+                    // Skin 6, or a hint once it is owned.
+                    Assert.Contains(skin ? "GetPropView" : "NewSkinView", screen);
+                    Assert.True(Info.HaveSkin("6"));
+                    Assert.Equal(hints + (skin ? 1 : 0), Info.HaveHints);
+                    break;
+                default:
+                    Assert.Fail("slot " + slot);
+                    break;
+            }
+            ClosePrize();
         }
         Assert.Equal(0, Info.panNum);
     }
