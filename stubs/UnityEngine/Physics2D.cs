@@ -25,7 +25,6 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1;
         public float mass = 1;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
