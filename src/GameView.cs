@@ -419,8 +419,8 @@ public class GameView : UiBase
          Util.Singleton<AdControl>.Instance.ShowRwAd("skip_video",()=>{
         KillTween();
         Util.Singleton<MyGameManager>.Instance.currStars =3;
-        Util.Singleton<UiManager>.Instance.ShowWind("WinView");
         DoHideAnimation();
+        Util.Singleton<UiManager>.Instance.ShowWind("WinView");
     }, null, null);
 
          if (!Util.Singleton<MyGameInfo>.Instance.IsClick(14))

@@ -90,6 +90,8 @@ public class LevelEditer : MonoBehaviour
 
         //保存提示数据
         SaveGame.Save<Dictionary<float, Vector2>>("hint" + input.text + ".txt", hintData);
+        // Reads the saved file again, so that Hint previews it.
+        MainGame.m_this.LoadFile();
     }
 
     //点击提示

@@ -453,7 +453,8 @@ public class MyGameManager : Singleton<MyGameManager>
     public void Hint()
     {
 
-        // LoadLevel starts a new file load, but the bytes read here are from the previous load.
+        // LoadLevel starts a new file load, but the bytes read here are from the previous load
+        // (LevelEditer.Save loads its file again).
         LoadLevel(Singleton<MyGameInfo>.Instance.currLevel);
         //加载提示数据
         loadHintData = SaveGame.LoadWWW<Dictionary<float, Vector2>>("hint" + Singleton<MyGameInfo>.Instance.currLevel, bytes);
@@ -531,6 +532,10 @@ public class MyGameManager : Singleton<MyGameManager>
 
     public void UpdataSkin()
     {
+        if (men != null)
+        {
+            men.UpdataSkin(Singleton<MyGameInfo>.Instance.currSkin);
+        }
     }
 
     //胜利插屏

@@ -232,7 +232,7 @@ public class TurntableView:UiBase
         {
             // Grants the skin chosen by Refresh; if it is already owned or skinId is 0, one hint
             // is given instead.
-            if (!Util.Singleton<MyGameInfo>.Instance.HaveSkin(skinId.ToString()))
+            if (skinId != 0 && !Util.Singleton<MyGameInfo>.Instance.HaveSkin(skinId.ToString()))
             {
                 Util.Singleton<MyGameInfo>.Instance.UnlockSkin(skinId.ToString());
                 Util.Singleton<MyGameInfo>.Instance.currLockSkin = skinId;
@@ -289,11 +289,11 @@ public class TurntableView:UiBase
 
     private void OnStart(EventContext context)
     {
-        // An ad-paid spin calls the same spin routine, so it also lowers panNum, which can go
-        // below zero here.
+        // An ad-paid spin calls the same spin routine, so it adds the spin that routine takes.
         Util.Singleton<AdControl>.Instance.ShowRwAd("lucky_video", () =>
         {
             UiObjs["btnNo"].asButton.visible = false;
+            Util.Singleton<MyGameInfo>.Instance.panNum += 1;
             OnStartFree();
             SettingClick(false);
             Util.Singleton<MyGameInfo>.Instance.luckyN = 1;

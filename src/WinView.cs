@@ -74,6 +74,14 @@ public class WinView :UiBase
             }
             Singleton<MyGameInfo>.Instance.SkinProgress = temp;
             CheckShow();
+            // A full bar offers the first of skins 6 and 7 not shown yet, over what CheckShow opened.
+            if (temp == 100)
+            {
+                int id = Singleton<MyGameInfo>.Instance.HaveShowSkin(6.ToString()) ? 7 : 6;
+                Singleton<MyGameInfo>.Instance.currLockSkin = id;
+                Singleton<MyGameInfo>.Instance.SetShowSkin(id.ToString());
+                Singleton<UiManager>.Instance.ShowWind("LockNewSkinView");
+            }
         }
 
         else

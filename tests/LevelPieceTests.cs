@@ -40,20 +40,28 @@ public class LevelPieceTests : GameTest
         Assert.True(Vector3.Distance(expected, actual) <= tolerance, "expected " + expected + ", got " + actual);
     }
 
-    // The editor scene writes beside the program: the files a test adds there are removed after it.
+    // The editor scene writes beside the program: the files a test adds or changes there are put
+    // back after it.
     static void InEditorFolder(Action<string> test)
     {
         string folder = EngineHost.DataPath + "/StreamingAssets/HintConfig";
-        var before = Directory.GetFiles(folder);
+        var before = Directory.GetFiles(folder).ToDictionary(file => file, File.ReadAllBytes);
         try
         {
             test(folder);
         }
         finally
         {
-            foreach (var file in Directory.GetFiles(folder).Except(before))
+            foreach (var file in Directory.GetFiles(folder))
             {
-                File.Delete(file);
+                if (before.TryGetValue(file, out byte[] bytes))
+                {
+                    File.WriteAllBytes(file, bytes);
+                }
+                else
+                {
+                    File.Delete(file);
+                }
             }
         }
     }
@@ -64,14 +72,13 @@ public class LevelPieceTests : GameTest
         InEditorFolder(folder =>
         {
             Start(7);
-            Do("wait 1\ntap 0 1\npress save");
+            Do("wait 2\ntap 0 1\npress save");
             var tap = JObject.Parse(File.ReadAllText(folder + "/hint7.txt")).Properties().Single();
-            Assert.InRange(float.Parse(tap.Name, CultureInfo.InvariantCulture), 1f, 1.1f);
+            Assert.InRange(float.Parse(tap.Name, CultureInfo.InvariantCulture), 2f, 2.1f);
             Assert.Equal(new[] { 0f, 1f }, new[] { (float)tap.Value["x"], (float)tap.Value["y"] });
 
-            // Hint reads the bytes of the previous load, made at start before the file existed.
-            Assert.ThrowsAny<Exception>(() => Do("press hint"));
-            Do("wait 0.1\npress hint\nwait 0.9");
+            // The first preview replays the tap just saved, not the file read at start.
+            Do("press hint\nwait 1.9");
             var finger = EngineHost.SceneObjects.First(g => g.name == "HintFinger(Clone)");
             Assert.False(finger.activeSelf);
             Do("wait 0.2");

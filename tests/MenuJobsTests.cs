@@ -76,6 +76,8 @@ public class MenuJobsTests : GameTest
         Assert.Equal(3, Info.AllGetStars);
         Assert.True(Info.IsLockLevel(2));
         Assert.Equal(2, Info.currLevel);
+        Assert.StartsWith("GameView", Screen);
+        Assert.Contains("ClickDestory1", Screen);
     }
 
     // Job 7
@@ -280,19 +282,24 @@ public class MenuJobsTests : GameTest
         Assert.Contains("已解锁", Item(2, "SkinView"));
     }
 
-    // Job 9
+    // Job 9: the win that fills the skin bar offers skin 6, got by video and worn by the man at
+    // once; the next win offers skin 7, and "later" leaves the box open at three keys.
     [Fact]
-    public void LockNewSkinViewGetsTheSkinByVideoThenOpensTheBoxAtThreeKeys()
+    public void FullSkinBarOffersSkinSixThenSevenAfterWins()
     {
-        StartWith(("keys", 3));
-        Info.currLockSkin = 6;
-        UiManager.Instance.ShowWind("LockNewSkinView");
-        Assert.Contains("loader n3 ui://MainPanel/6", Screen);
+        StartWith(("SkinProgress", 80), ("keys", 1), ("lockLevel", 2), ("lock2", 1));
+        Do("click MainView btnPlay\nclick GameView btnSkip");
+        Assert.Contains("loader n3 ui://MainPanel/6", Part("LockNewSkinView"));
+        Assert.Contains("GameView", Screen);
         Do("click LockNewSkinView btnGet");
-        Assert.True(Info.HaveSkin("6"));
         Assert.Equal(6, Info.currSkin);
+        Assert.Same(Resources.Load<Sprite>("Skin/6/1"), GameObject.Find("Limb1").GetComponent<Limb>().sprite.sprite);
         Assert.DoesNotContain("LockNewSkinView", Screen);
-        Assert.Contains("BoxView", Screen);
+        Do("click GameView btnSkip");
+        Assert.Contains("loader n3 ui://MainPanel/7", Part("LockNewSkinView"));
+        Do("click LockNewSkinView btnLater");
+        Assert.False(Info.HaveSkin("7"));
+        Assert.StartsWith("BoxView", Screen);
     }
 
     // Job 10

@@ -273,6 +273,44 @@ public class RewardJobsTests : GameTest
     }
 
     [Fact]
+    public void VideoSpinLeavesTheSpinALuckyVideoGrants()
+    {
+        Returning();
+        PlayerPrefs.SetInt("panNum", 0);
+        PlayerPrefs.SetInt("lockLevel", 2);
+        Start();
+        Do("click MainView btnTurntable\nclick TurntableView btnStart\nwait 5");
+        ClosePrize();
+        Assert.Equal(0, Info.panNum);
+        Do("click TurntableView btnBack\nclick MainView btnPlay\ntap 0 1\nwait 11.5\nclick FailView btnLucky");
+        Assert.Contains("button btnStartFree \"1\"", Screen);
+    }
+
+    // The skin slot shows the hint once skin 6 is owned, and pays one.
+    [Fact]
+    public void WheelSkinSlotGivesAHintOnceItsSkinIsOwned()
+    {
+        Returning();
+        PlayerPrefs.SetInt("6", 1);
+        PlayerPrefs.SetInt("panNum", 500);
+        Start();
+        Do("click MainView btnTurntable");
+        Assert.Contains("loader loder8 ui://MainPanel/hint", Screen);
+        int hints;
+        do
+        {
+            ClosePrize();
+            hints = Info.HaveHints;
+        }
+        // Spins until the wheel stops on slot 8 (index 7), one spin in 22 on average.
+        while (!Regex.IsMatch(Log(() => Do("click TurntableView btnStartFree\nwait 5")), @"(?m)^7\r?$"));
+        Assert.Contains("GetPropView", Screen);
+        Assert.Equal(hints + 1, Info.HaveHints);
+        Assert.False(Info.HaveSkin("0"));
+        Assert.Equal(1, Info.currSkin);
+    }
+
+    [Fact]
     public void WheelPaysThePrizeOfTheSlotItStopsOn()
     {
         Returning();
