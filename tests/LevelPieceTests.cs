@@ -98,7 +98,8 @@ public class LevelPieceTests : GameTest
             Scene.Editor.input.text = "";
             var log = Log(() => Do("tap 0 1\npress save\npress hint"));
             Assert.Contains("请输入关卡！", log);
-            Assert.False(File.Exists(folder + "/hint.txt") || File.Exists(folder + "/hint8.txt"));
+            Assert.False(File.Exists(folder + "/hint.txt"));
+            Assert.Equal(File.ReadAllText(folder + "/hint1.txt"), File.ReadAllText(folder + "/hint8.txt"));
             Assert.False(Scene.Editor.imgHint.gameObject.activeSelf);
         });
     }

@@ -66,6 +66,18 @@ public class MenuJobsTests : GameTest
         Assert.Contains("text txtTime \"9\"", Screen);
     }
 
+    // Job 7: every level ships its hint file.
+    [Fact]
+    public void HintOnALaterLevelShowsTheFingerAtTheBlocker()
+    {
+        StartWith(("lockLevel", 57));
+        Do("click MainView btnPlay\nclick GameView btnHint\nwait 1.1");
+        Assert.Equal(57, Info.currLevel);
+        Assert.InRange(Vector3.Distance(new Vector3(0, 1, 0), GameObject.Find("HintFinger(Clone)").transform.position), 0f, 0.7f);
+        Do("tap 0 1");
+        Assert.DoesNotContain("ClickDestory1", Screen);
+    }
+
     // Job 7
     [Fact]
     public void SkipWatchesAVideoAndWinsTheLevelWithThreeStars()
