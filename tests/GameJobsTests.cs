@@ -228,6 +228,18 @@ public class GameJobsTests : GameTest
     }
 
     [Fact]
+    public void SecondBoxRoundStartsWithEveryBoxClosed()
+    {
+        const string Boxes = Win + "\nclick OpenHongbaoView btnOpen\nclick ObtainView btnDouble\nclick ObtainView btnGet";
+        StartWith(("haveNewHongbao", 1), ("lockLevel", 2), ("keys", 2));
+        Do("click MainView btnPlay\n" + Boxes + "\nclick BoxView list/0\nclick BoxView list/1\nclick BoxView list/2\nwait 3\nclick BoxView btnNo");
+        Info.keys = 2;
+        Do(Boxes);
+        Assert.Contains("image key3", View("BoxView"));
+        Assert.DoesNotContain("元", View("BoxView"));
+    }
+
+    [Fact]
     public void EveryFourthWinOpensGetPropViewBeforeTheBox()
     {
         StartWith(("haveNewHongbao", 1), ("lockLevel", 2), ("keys", 2), ("fengHongPro", 3));

@@ -177,6 +177,15 @@ public class MenuJobsTests : GameTest
         Assert.Equal(1, Info.currLevel);
     }
 
+    // Job 8: the level screen's bar counts the chapter's unlocked levels out of its ten.
+    [Fact]
+    public void LevelBarCountsTheUnlockedLevelsOfTen()
+    {
+        StartWith(("lock2", 1));
+        Do("click MainView btnPlay\nclick GameView btnMore\nclick GameView NavigationView/btnLevel");
+        Assert.Contains("progress progress 2/10\n", Screen);
+    }
+
     // Job 8 rules: the all-chapter envelope needs the last chapter and pays once.
     [Fact]
     public void AllChapterEnvelopeNeedsTheLastChapterAndPaysOnce()
@@ -309,6 +318,18 @@ public class MenuJobsTests : GameTest
         Assert.Equal(1f, GRoot.inst.soundVolume);
         Do("click SettingView btnBGMClose\nclick SettingView btnClose\nclick MainView btnSetting");
         Assert.Contains("SettingView [bgm=0 mus=0]", Screen);
+    }
+
+    // Job 10: each pair shows the button of its page, and a click turns to the other.
+    [Fact]
+    public void SettingsShowOneButtonOfEachPair()
+    {
+        StartWith();
+        Do("click MainView btnSetting");
+        Assert.Contains("button btnBGMOpen", Part("SettingView"));
+        Assert.DoesNotContain("btnBGMClose", Part("SettingView"));
+        Do("click SettingView btnBGMOpen");
+        Assert.Contains("SettingView [bgm=1 mus=0]\n  button btnClose\n  button btnBGMClose\n  button btnMuiceOpen", Screen);
     }
 
     // Job 17

@@ -99,6 +99,19 @@ public class RewardJobsTests : GameTest
         Assert.Contains("button btn0.5 grayed untouchable", Screen);
     }
 
+    // A tier button selects its page of c1: the 0.5 tier, not yet open, asks for its conditions.
+    [Fact]
+    public void WithdrawTierButtonSelectsItsTier()
+    {
+        Returning();
+        PlayerPrefs.SetInt("lockLevel", 10);
+        Start();
+        string log = Log(() => Do("click MainView btnWithDraw\nclick WithdrawView btn0.5\nclick WithdrawView btnWithdraw"));
+        Assert.Contains("WithdrawView [c1=2]", Screen);
+        Assert.Equal("完成提现条件后可提现!", Text("WithdrawView", "n56"));
+        Assert.DoesNotContain("WeChatContral.Withdraw", log);
+    }
+
     // Withdraw opened in a level whose clock runs out behind it: GameView closes, FailView opens.
     static void WithdrawOverAFailedLevel(int keys)
     {

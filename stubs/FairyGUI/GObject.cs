@@ -56,6 +56,10 @@ namespace FairyGUI
 
         // The package item this object was made from (set on the roots made by UIPackage).
         internal string resName;
+        // From the package: the group it is in, and the controller of its parent and the page it shows on.
+        internal string group;
+        internal string gearController;
+        internal int gearPage;
         private DisplayObject display;
 
         public GObject()
@@ -65,6 +69,21 @@ namespace FairyGUI
         }
 
         public GComponent parent { get; internal set; }
+
+        /// <summary>
+        /// Visible, its group shown and its controller on its page.
+        /// </summary>
+        internal bool shown
+        {
+            get
+            {
+                if (!visible || (group != null && !parent.GetChild(group).shown))
+                {
+                    return false;
+                }
+                return gearController == null || parent.GetController(gearController).selectedIndex == gearPage;
+            }
+        }
 
         public DisplayObject displayObject
         {

@@ -72,9 +72,9 @@ namespace FairyGUI
                     {
                         throw new InvalidOperationException("click: " + window + "/" + path + ": no object " + part);
                     }
-                    if (!next.visible || !next.touchable)
+                    if (!next.shown || !next.touchable)
                     {
-                        throw new InvalidOperationException("click: " + window + "/" + path + ": " + part + " is not " + (next.visible ? "touchable" : "visible"));
+                        throw new InvalidOperationException("click: " + window + "/" + path + ": " + part + " is not " + (next.shown ? "touchable" : "visible"));
                     }
                     target = next;
                 }
@@ -131,7 +131,7 @@ namespace FairyGUI
 
         private static void DumpObject(StringBuilder text, GObject obj, int depth)
         {
-            if (!obj.visible)
+            if (!obj.shown)
             {
                 return;
             }

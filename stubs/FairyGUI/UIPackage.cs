@@ -11,9 +11,11 @@ namespace FairyGUI
     /// <summary>
     /// The file: &lt;package name="..."&gt; holding items. An item is a &lt;component name="..."&gt; of
     /// children, controllers (pages="n") and transitions (duration="seconds"), or a single object.
-    /// Objects: button (title), text (text), image, loader, graph, group, progress,
+    /// Objects: button (title; controller and page: the page of its parent's controller a click
+    /// selects), text (text), image, loader, graph, group, progress (max, 100 by default),
     /// list (item = the component its items are made from), com (src = its component); any of
-    /// them visible="false" when hidden at first.
+    /// them visible="false" when hidden at first, group="name" when in that group of its parent
+    /// (hidden while the group is), gear="controller" gearPage="n" when shown only on that page.
     /// </summary>
     public class UIPackage
     {
@@ -109,7 +111,12 @@ namespace FairyGUI
             switch (e.Name.LocalName)
             {
                 case "button":
-                    obj = new GButton { title = (string)e.Attribute("title") ?? string.Empty };
+                    obj = new GButton
+                    {
+                        title = (string)e.Attribute("title") ?? string.Empty,
+                        relatedController = (string)e.Attribute("controller"),
+                        relatedPage = (int?)e.Attribute("page") ?? 0
+                    };
                     break;
                 case "text":
                     obj = new GTextField { text = (string)e.Attribute("text") ?? string.Empty };
@@ -127,7 +134,7 @@ namespace FairyGUI
                     obj = new GGroup();
                     break;
                 case "progress":
-                    obj = new GProgressBar();
+                    obj = new GProgressBar { max = (double?)e.Attribute("max") ?? 100 };
                     break;
                 case "list":
                     obj = new GList(this, (string)e.Attribute("item"));
@@ -143,6 +150,9 @@ namespace FairyGUI
             }
             obj.name = (string)e.Attribute("name");
             obj.visible = (bool?)e.Attribute("visible") ?? true;
+            obj.group = (string)e.Attribute("group");
+            obj.gearController = (string)e.Attribute("gear");
+            obj.gearPage = (int?)e.Attribute("gearPage") ?? 0;
             return obj;
         }
 

@@ -9,6 +9,22 @@ namespace FairyGUI
     public class GButton : GComponent
     {
         public string title = string.Empty;
+        // From the package: the controller of its parent and the page a click selects.
+        internal string relatedController;
+        internal int relatedPage;
+
+        public GButton()
+        {
+            onClick.Add(SelectPage);
+        }
+
+        private void SelectPage()
+        {
+            if (relatedController != null)
+            {
+                parent.GetController(relatedController).selectedIndex = relatedPage;
+            }
+        }
 
         public override string text
         {
