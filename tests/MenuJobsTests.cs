@@ -346,12 +346,13 @@ public class MenuJobsTests : GameTest
         Assert.True(EngineHost.QuitRequested);
     }
 
-    // Job 17: no interstitial on the first resume after launch, one on each later resume.
+    // Job 17: an interstitial on each resume (MainGame skips the OnApplicationPause(false) of the
+    // engine's start).
     [Fact]
-    public void ResumeShowsAnInterstitialFromTheSecondTime()
+    public void ResumeShowsAnInterstitialEachTime()
     {
         StartWith();
-        Assert.DoesNotContain("game_awaken", Log(() => Do("pause\nresume")));
+        Assert.Contains("AdControl.ShowIntAd game_awaken", Log(() => Do("pause\nresume")));
         Assert.Contains("AdControl.ShowIntAd game_awaken", Log(() => Do("pause\nresume")));
     }
 

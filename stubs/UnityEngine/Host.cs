@@ -89,7 +89,8 @@ namespace UnityEngine
             return prefabs.TryGetValue(path, out GameObject go) ? go : null;
         }
 
-        // Runs every [RuntimeInitializeOnLoadMethod] static method, once.
+        // Once: OnApplicationPause(false) to the woken behaviours, as Unity sends it after Awake while
+        // it starts, then every [RuntimeInitializeOnLoadMethod] static method.
         public static void Start()
         {
             if (started)
@@ -97,6 +98,7 @@ namespace UnityEngine
                 return;
             }
             started = true;
+            Pause(false);
             foreach (Type type in typeof(EngineHost).Assembly.GetTypes())
             {
                 foreach (MethodInfo m in type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
