@@ -191,6 +191,15 @@ public class MenuJobsTests : GameTest
         Assert.Equal(1, Info.currLevel);
     }
 
+    // Job 8: the level screen's bar counts the chapter's unlocked levels out of its ten.
+    [Fact]
+    public void LevelBarCountsTheUnlockedLevelsOfTen()
+    {
+        StartWith(("lock2", 1));
+        Do("click MainView btnPlay\nclick GameView btnMore\nclick GameView NavigationView/btnLevel");
+        Assert.Contains("progress progress 2/10\n", Screen);
+    }
+
     // Job 8 rules: the all-chapter envelope needs the last chapter and pays once.
     [Fact]
     public void AllChapterEnvelopeNeedsTheLastChapterAndPaysOnce()
@@ -330,6 +339,18 @@ public class MenuJobsTests : GameTest
         Assert.Contains("SettingView [bgm=0 mus=0]", Screen);
     }
 
+    // Job 10: each pair shows the button of its page, and a click turns to the other.
+    [Fact]
+    public void SettingsShowOneButtonOfEachPair()
+    {
+        StartWith();
+        Do("click MainView btnSetting");
+        Assert.Contains("button btnBGMOpen", Part("SettingView"));
+        Assert.DoesNotContain("btnBGMClose", Part("SettingView"));
+        Do("click SettingView btnBGMOpen");
+        Assert.Contains("SettingView [bgm=1 mus=0]\n  button btnClose\n  button btnBGMClose\n  button btnMuiceOpen", Screen);
+    }
+
     // Job 17
     [Fact]
     public void EscapeAsksToQuitAndQuitEndsTheApplication()
@@ -344,12 +365,13 @@ public class MenuJobsTests : GameTest
         Assert.True(EngineHost.QuitRequested);
     }
 
-    // Job 17: no interstitial on the first resume after launch, one on each later resume.
+    // Job 17: an interstitial on each resume (MainGame skips the OnApplicationPause(false) of the
+    // engine's start).
     [Fact]
-    public void ResumeShowsAnInterstitialFromTheSecondTime()
+    public void ResumeShowsAnInterstitialEachTime()
     {
         StartWith();
-        Assert.DoesNotContain("game_awaken", Log(() => Do("pause\nresume")));
+        Assert.Contains("AdControl.ShowIntAd game_awaken", Log(() => Do("pause\nresume")));
         Assert.Contains("AdControl.ShowIntAd game_awaken", Log(() => Do("pause\nresume")));
     }
 
