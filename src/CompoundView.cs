@@ -61,9 +61,9 @@ public class CompoundView : UiBase
             var go = new GoWrapper(transform.gameObject);
             image.SetNativeObject(go);
 
-            // Five full turns, 1800 degrees, over 1.5 s.
+            // Five more full turns, 1800 degrees, over 1.5 s.
             float angle = 360 * 5;
-            UiObjs["pan"].asCom.TweenRotate(-angle, 1.5f).OnComplete(()=> {
+            UiObjs["pan"].asCom.TweenRotate(UiObjs["pan"].asCom.rotation - angle, 1.5f).OnComplete(()=> {
                 // Pieces are spent only after the spin ends; Suax then recomputes the counts and
                 // usually greys the button again, and the wrapped effect is destroyed.
                 for (int i = 1; i < 6; i++)

@@ -29,14 +29,14 @@ public static class DoTweenExtension
     public static void TextJump(this Text mtext, float oldtext, float newText, float durtion, System.Action callback)
     {
         Sequence sequence = DOTween.Sequence();
-        // With auto-kill off, the sequence is kept after it completes instead of DOTween disposing
-        // of it.
-        sequence.SetAutoKill(false);
+        // Auto-kill on: DOTween disposes of the sequence once it completes.
+        sequence.SetAutoKill(true);
         sequence.Append(DOTween.To(delegate (float value)
         {
             // Runs on every tween update, so the text follows the interpolated value after it
             // passes through TryParseExtension.GetFloat(value, 1).
             mtext.text = TryParseExtension.GetFloat(value, 1).ToString();
         }, oldtext, newText, durtion));
+        sequence.OnComplete(() => callback?.Invoke());
     }
 }

@@ -100,7 +100,7 @@ public static class Extensions
 		{
 			return rangeNum;
 		}
-		// A random angle maps to a slot by whole 60-degree steps, e.g. 185 gives 3.
-		return currNum/60;
+		// A random angle maps to the slot whose centre is nearest, e.g. 185 gives 3 and 350 gives 0.
+		return (currNum + 30) / 60 % 6;
 	}
 }

@@ -45,7 +45,7 @@ public static class FGUIUtil
         Vector2 v = isCenter ? obj.size / 2 : Vector2.zero;
         if (obj.parent != null)
         {
-            while (obj.parent != GRoot.inst)
+            while (obj != GRoot.inst)
             {
                 v += obj.xy;
                 if (obj.pivotAsAnchor)

@@ -1,7 +1,7 @@
 /*
- * Moves this object back and forth between its position at enable time and that position plus
- * offset, taking 0.5 seconds each way. Each tween starts the reverse move when it completes, and
- * disabling the object kills the current tween.
+ * Moves this object back and forth between its local position at enable time and that position
+ * plus offset, taking 0.5 seconds each way. Each tween starts the reverse move when it completes,
+ * and disabling the object kills the current tween.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -12,7 +12,7 @@ public class Finger : MonoBehaviour
     private Tween move;
     private void OnEnable()
     {
-        Move(transform.position, transform.position + offset);
+        Move(transform.localPosition, transform.localPosition + offset);
     }
     private void OnDisable()
     {

@@ -367,7 +367,7 @@ public class GameView : UiBase
     {
         stars =3;
         UiObjs["progress"].asProgress.value =100;
-        UiObjs["txtTime"].asTextField.text =levelTime.ToString();
+        UiObjs["txtTime"].asTextField.text =levelTime.ToString()+"秒";
         UiObjs["txtTime"].asTextField.color =Color.black;
         UiObjs["txtTime"].asTextField.scale=Vector2.one;
         UiObjs["groupGuide"].asGroup.visible =false;

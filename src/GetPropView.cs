@@ -128,11 +128,12 @@ public class GetPropView : UiBase
             }
             else if (signInConfig.type[i]==3)
             {
-                // A skin the player already owns shows the hint icon and unlocks nothing. A new
-                // skin is unlocked and marks haveSkin, so NewSkinView opens on Get.
+                // A skin the player already owns gives one hint instead. A new skin is unlocked
+                // and marks haveSkin, so NewSkinView opens on Get.
                 if (Util.Singleton<MyGameInfo>.Instance.HaveSkin(signInConfig.num[i].ToString()))
                 {
                     url="hint";
+                    Util.Singleton<MyGameInfo>.Instance.HaveHints+=1;
                 }
                 else{
                     url=signInConfig.num[i].ToString();

@@ -119,9 +119,9 @@ public class HongBaoRainView : UiBase {
     /// </summary>
     /// <param name="context"></param>
     private void OnHongbao(EventContext context) {
-        // num rises on every touch begin, including repeat touches on the same envelope. The
-        // handler stays attached after the first catch.
+        // The first touch catches the envelope; the handler is then taken off it.
         var sender = (GComponent)context.sender;
+        sender.onTouchBegin.Remove(OnHongbao);
         num++;
         sender.GetChild("n0").asImage.visible = false;
         haveClick = true;

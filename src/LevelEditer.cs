@@ -90,7 +90,8 @@ public class LevelEditer : MonoBehaviour
 
         //保存提示数据
         SaveGame.Save<Dictionary<float, Vector2>>("hint" + input.text + ".txt", hintData);
-        // Reads the saved file again, so that Hint previews it.
+        // Reads the saved file again for the typed level, so that Hint previews it.
+        Singleton<MyGameInfo>.Instance.currLevel = int.Parse(input.text);
         MainGame.m_this.LoadFile();
     }
 
@@ -106,6 +107,8 @@ public class LevelEditer : MonoBehaviour
         //激活提示图片
         imgHint.gameObject.SetActive(true);
 
+        // The hint plays for the level typed in the field.
+        Singleton<MyGameInfo>.Instance.currLevel = int.Parse(input.text);
         MyGameManager.Instance.Hint();
     }
 

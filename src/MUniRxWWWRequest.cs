@@ -52,6 +52,7 @@ public class MUniRxWWWRequest : MonoBehaviour
             callback(request.downloadHandler.text, true);
 
         }
+        request.Dispose();
         yield return null;
 
     }

@@ -19,6 +19,7 @@ public class MainView:UiBase
     GImage imgYellow;
     int curGolds;
     Tween tween;
+    Tween rainTween;
     Vector3 startPos, endPos;
     public override string WinName
     {
@@ -91,11 +92,11 @@ public class MainView:UiBase
         Instance_UpdataRedPoint();
         UiObjs["txtGold"].asTextField.text = Util.Singleton<MyGameInfo>.Instance.Golds.ToString("f2") + "元";
         UiObjs["loadSkin"].asLoader.url = UIPackage.GetItemURL(nameof(MainPanel), Util.Singleton<MyGameInfo>.Instance.currSkin.ToString());
-        // Splits the "F2" text into integer and fractional parts by fixed positions; for 3.45 the
-        // first field gets "3.4" and the second "5". Other digit counts shift the positions.
-        UiObjs["txtFenhong"].asTextField.text = Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2").Substring(0,3);
+        // Splits the "F2" text into integer and fractional parts; for 3.45 the first field gets
+        // "3" and the second "45".
+        UiObjs["txtFenhong"].asTextField.text = Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2").Substring(0, Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2").Length - 3);
         var text = Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2");
-        UiObjs["txtFenhong2"].asTextField.text = text.Substring(4,2);
+        UiObjs["txtFenhong2"].asTextField.text = text.Substring(text.Length - 2, 2);
         UiObjs["hintSection"].asGraph.visible = Util.Singleton<MyGameInfo>.Instance.RedSection.Value;
 
 
@@ -173,8 +174,8 @@ public class MainView:UiBase
         else
         {
             UiObjs["btnGet"].asButton.visible = false;
-            // Each call while claimed adds another handler; OnHide removes one instance per
-            // unsubscribe.
+            // One handler at a time; OnHide removes it.
+            Util.Singleton<MyGameInfo>.Instance.UpdateSecond -= Instance_UpdateSecond;
             Util.Singleton<MyGameInfo>.Instance.UpdateSecond += Instance_UpdateSecond;
         }
     }
@@ -201,6 +202,7 @@ public class MainView:UiBase
         Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.currHongbaoType = 3;
         UiManager.Instance.ShowWind(nameof(ObtainView));
         UiObjs["btnGet"].asButton.visible = false;
+        Util.Singleton<MyGameInfo>.Instance.UpdateSecond -= Instance_UpdateSecond;
         Util.Singleton<MyGameInfo>.Instance.UpdateSecond += Instance_UpdateSecond; ;
     }
 
@@ -289,8 +291,9 @@ public class MainView:UiBase
                 int minutes = 0;
                 int seconds = 0;
                 // SetUpdate(true) makes the countdown run on unscaled time, so it keeps ticking
-                // while time scale is paused.
-                DOTween.To(() => time, x => time = x, 0, time).SetEase(Ease.Linear).OnUpdate(() =>
+                // while time scale is paused. One countdown at a time; OnHide kills it.
+                rainTween.Kill();
+                rainTween = DOTween.To(() => time, x => time = x, 0, time).SetEase(Ease.Linear).OnUpdate(() =>
                 {
                     minutes = (int)Mathf.Floor(time / 60);
                     seconds = time % 60;
@@ -520,5 +523,6 @@ public class MainView:UiBase
         Util.Singleton<MyGameInfo>.Instance.UpdateFenghong -= CheckFH;
         Util.Singleton<MyGameInfo>.Instance.UpdataRedPoint -= Instance_UpdataRedPoint;
         tween.Kill();
+        rainTween.Kill();
     }
 }

@@ -500,7 +500,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
     {
 
         // On the last chapter every level counts as inside it.
-        if (nextSsectionConfig.id == maxSection)
+        if (newSection == maxSection)
         {
             return true;
 
@@ -611,7 +611,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
             PlayerPrefs.SetInt("allStars", value);
 
             //解锁章节
-            if (value>= nextSsectionConfig.unlockStars)
+            if (value>= nextSsectionConfig.unlockStars && nextSsectionConfig.id > newSection)
             {
                 UnLockSection(nextSsectionConfig.id);
             }

@@ -157,10 +157,9 @@ public class MyGameManager : Singleton<MyGameManager>
             //胜利插屏 
             if (winExtraParams.Length > 0)
             {
-                // Reads single characters only: "2,3" gives start 2 and interval 3; a two-digit
-                // value or a shorter string throws.
-                winStart = int.Parse(winExtraParams.Substring(0, 1));
-                winInterval = int.Parse(winExtraParams.Substring(2, 1));
+                // "start,interval": "2,3" gives start 2 and interval 3, "10,3" start 10.
+                winStart = int.Parse(winExtraParams.Split(',')[0]);
+                winInterval = int.Parse(winExtraParams.Split(',')[1]);
             }
             // The requests are chained, so a failure in one parse stops the ones after it.
             Singleton<AdControl>.Instance.GetAdIntExtraParams("level_fail", (inf) =>
@@ -171,8 +170,8 @@ public class MyGameManager : Singleton<MyGameManager>
                 //失败插屏 
                 if (failExtraParams.Length > 0)
                 {
-                    failStar = int.Parse(failExtraParams.Substring(0, 1));
-                    failInterval = int.Parse(failExtraParams.Substring(2, 1));
+                    failStar = int.Parse(failExtraParams.Split(',')[0]);
+                    failInterval = int.Parse(failExtraParams.Split(',')[1]);
                 }
 
                 Singleton<AdControl>.Instance.GetAdIntExtraParams("restart_game", (inff) =>
@@ -183,8 +182,8 @@ public class MyGameManager : Singleton<MyGameManager>
                     //刷新插屏 
                     if (refreshExtraParams.Length > 0)
                     {
-                        refreshStar = int.Parse(refreshExtraParams.Substring(0, 1));
-                        refreshInterval = int.Parse(refreshExtraParams.Substring(2, 1));
+                        refreshStar = int.Parse(refreshExtraParams.Split(',')[0]);
+                        refreshInterval = int.Parse(refreshExtraParams.Split(',')[1]);
                     }
 
                     Singleton<AdControl>.Instance.GetAdIntExtraParams("game_awaken", (inffff) =>
@@ -195,8 +194,8 @@ public class MyGameManager : Singleton<MyGameManager>
                         //唤醒插屏 
                         if (awakenExtraParams.Length > 0)
                         {
-                            awakenStar = int.Parse(awakenExtraParams.Substring(0, 1));
-                            awakenInterval = int.Parse(awakenExtraParams.Substring(2, 1));
+                            awakenStar = int.Parse(awakenExtraParams.Split(',')[0]);
+                            awakenInterval = int.Parse(awakenExtraParams.Split(',')[1]);
                         }
                     });
                 });
@@ -542,14 +541,14 @@ public class MyGameManager : Singleton<MyGameManager>
     public bool HaveWinIntAd(int level)
     {
         // With no params configured, the ad always shows; otherwise it shows from winStart on,
-        // every winInterval levels. An interval of 0 throws.
+        // every winInterval levels; an interval of 0 shows none.
         if (winExtraParams != null && winExtraParams.Length > 0)
         {
             //胜利插屏 
             if (level< winStart)
             {
                 return false;
-            }else  if (level % winInterval == 0) 
+            }else  if (winInterval != 0 && level % winInterval == 0) 
             { 
                 return true;
             }else
@@ -569,7 +568,7 @@ public class MyGameManager : Singleton<MyGameManager>
             {
                 return false;
             }
-            else if (level % failInterval == 0)
+            else if (failInterval != 0 && level % failInterval == 0)
             {
                 return true;
             }
@@ -589,7 +588,7 @@ public class MyGameManager : Singleton<MyGameManager>
             {
                 return false;
             }
-            else if (level % refreshInterval == 0)
+            else if (refreshInterval != 0 && level % refreshInterval == 0)
             {
                 return true;
             }
@@ -610,7 +609,7 @@ public class MyGameManager : Singleton<MyGameManager>
             {
                 return false;
             }
-            else if (level % awakenInterval == 0)
+            else if (awakenInterval != 0 && level % awakenInterval == 0)
             {
                 return true;
             }

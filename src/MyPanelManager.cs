@@ -31,8 +31,8 @@ public class MyPanelManager : Singleton<MyPanelManager>
         }
         else
         {
-            // pack is null here, so only the message is logged.
-            Debug.Log(pack + "加载失败！");
+            // pack is null here, so the name is logged.
+            Debug.Log(packName + "加载失败！");
         }
     }
     /// <summary>

@@ -52,6 +52,8 @@ public class SectionView : UiBase
     {
         base.OnShown();
         UiObjs["groudHint"].asGroup.visible = false;
+        // The render counts the unclaimed envelopes again.
+        hongbaoNum = 0;
         // One extra item past maxSection is a placeholder tile rendered by OnItemRenderer and
         // ignored on click.
         list.numItems = MyGameInfo.Instance.maxSection + 1;
@@ -96,9 +98,9 @@ public class SectionView : UiBase
                 UiManager.Instance.ShowWind("ObtainView");
                 item.GetChild("hongbao").asGroup.visible = false;
 
+                hongbaoNum -= 1;
                 MyGameInfo.Instance.sectionRedNum -= 1;
-                // hongbaoNum is never assigned in this class, so this check is always true and
-                // clears the red dot after any claim.
+                // The red dot goes once no unclaimed envelope is left.
                 if (hongbaoNum < 1)
                 {
                     MyGameInfo.Instance.RedSection.Value = false;
@@ -158,9 +160,9 @@ public class SectionView : UiBase
                 if (!MyGameInfo.Instance.hongbaoInfo.GetSectionHongbao(index))
                 {
                     item.asCom.GetChild("hongbao").asGroup.visible = true;
-                    // Runs on every render, so the counter grows each time an item is redrawn, not
-                    // once per chapter.
-                    MyGameInfo.Instance.sectionRedNum += 1;
+                    // Counts this render's unclaimed envelopes, once per chapter.
+                    hongbaoNum += 1;
+                    MyGameInfo.Instance.sectionRedNum = hongbaoNum;
                     MyGameInfo.Instance.RedSection.Value = true;
                     Debug.Log("hongbaoNum:" + hongbaoNum);
                 }

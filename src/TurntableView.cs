@@ -336,8 +336,8 @@ public class TurntableView:UiBase
                 UiObjs["imgTime" + i].asImage.visible = false;
             }
         }
-        // Uses an exact match with 5, so a count above five keeps the gift button disabled.
-        if(Util.Singleton<MyGameInfo>.Instance.TurntableNum==5)
+        // Five spins or more open the gift.
+        if(Util.Singleton<MyGameInfo>.Instance.TurntableNum>=5)
         {
             UiObjs["txtGit"].asTextField.text = "点击领取神秘礼物！";
             UiObjs["btnGetGit"].asButton.touchable = true;

@@ -45,7 +45,7 @@ public class WinView :UiBase
     {
         base.OnShown();
         // Buttons stay untouchable while the screen opens. SetClick(true) is only called from the
-        // DelayShow timer.
+        // DelayShow timer, started when isRim keeps this screen open.
         SetClick(false);
         // The star is recorded before AllGetStars is read for txtAllStar, so the shown total
         // includes this level.
@@ -91,6 +91,7 @@ public class WinView :UiBase
         if(Singleton<MyGameInfo>.Instance.isRim)
         {
             UiObjs["groupRim"].asGroup.visible = false;
+            DelayShow();
         }
     }
 
@@ -344,5 +345,6 @@ public class WinView :UiBase
         base.OnHide();
         HintAD();
         tween.Kill();
+        Singleton<MyGameInfo>.Instance.UpdataKeys -= Instance_UpdataKeys;
     }
 }

@@ -12,7 +12,10 @@ public class WindOff : MonoBehaviour
     private void OnDestroy()
     {
         // Wind sets this field when it adds the component, so it must not be added elsewhere
-        // without one.
-        wind.OnWind();
+        // without one. A wind destroyed first (scene unload, quit) is left alone.
+        if (wind != null)
+        {
+            wind.OnWind();
+        }
     }
 }

@@ -308,8 +308,8 @@ public class WithdrawView : UiBase
             }
             Debug.Log("提现记录" + historyMessage);
             // The reply is flattened by stripping braces and splitting on commas, then colons. For
-            // example, {"0.3":1,"0.5":0} gives history key 1 = 1 and key 2 = 0.
-            string[] historyArr = historyMessage.Replace("{", "").Replace("}", "").Split(new[] { ',' });
+            // example, {"0.3":1,"0.5":0} gives history key 1 = 1 and key 2 = 0, and {} nothing.
+            string[] historyArr = historyMessage.Replace("{", "").Replace("}", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
             int key = 0;
             foreach (var history in historyArr)
             {

@@ -200,6 +200,19 @@ public class GameJobsTests : GameTest
         Assert.Contains("ClickDestory1", Screen);
     }
 
+    // With isRim the plain WinView stays open; its buttons wake after the delay.
+    [Fact]
+    public void RimWinViewWakesItsButtonsAfterTheDelay()
+    {
+        StartWith(("haveNewHongbao", 1), ("lockLevel", 2));
+        Info.isRim = true;
+        Do("click MainView btnPlay\n" + Win);
+        Assert.Contains("button btnNext untouchable", View("WinView"));
+        Do("wait 1.2\nclick WinView btnNext");
+        Assert.Equal(3, Info.currLevel);
+        Assert.Contains("ClickDestory1", Screen);
+    }
+
     [Fact]
     public void ThirdKeyOpensBoxesThatPayAndDoubleByVideo()
     {
@@ -287,16 +300,20 @@ public class GameJobsTests : GameTest
         Assert.Equal("", View("FailView"));
     }
 
-    [Fact]
-    public void InterstitialsFollowStartAndInterval()
+    // Start 4, every second level: level 2 is a multiple but comes before the start. A start of
+    // two digits is read whole; an interval of 0 shows none.
+    [Theory]
+    [InlineData("4,2", new[] { 4, 6, 8, 10, 12 })]
+    [InlineData("10,3", new[] { 12 })]
+    [InlineData("2,0", new int[0])]
+    public void InterstitialsFollowStartAndInterval(string extraParams, int[] shown)
     {
-        // Start 4, every second level: level 2 is a multiple but comes before the start.
-        AdControl.ExtraParams = "4,2";
+        AdControl.ExtraParams = extraParams;
         Start();
         var manager = Singleton<MyGameManager>.Instance;
         foreach (var rule in new Func<int, bool>[] { manager.HaveWinIntAd, manager.HaveFailIntAd, manager.HaveRefreshIntAd, manager.HaveAwakenIntAd })
         {
-            Assert.Equal(new[] { false, false, false, true, false, true }, Enumerable.Range(1, 6).Select(rule));
+            Assert.Equal(shown, Enumerable.Range(1, 12).Where(rule));
         }
     }
 

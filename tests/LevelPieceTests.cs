@@ -90,6 +90,23 @@ public class LevelPieceTests : GameTest
     }
 
     [Fact]
+    public void EditorSavesAndPreviewsTheLevelTypedAfterStart()
+    {
+        InEditorFolder(folder =>
+        {
+            Start(7);
+            Scene.Editor.input.text = "9";
+            Do("wait 2\ntap 0 1\npress save\npress hint\nwait 1.9");
+            Assert.True(File.Exists(folder + "/hint9.txt"));
+            Assert.Equal(9, Singleton<MyGameInfo>.Instance.currLevel);
+            var finger = EngineHost.SceneObjects.First(g => g.name == "HintFinger(Clone)");
+            Assert.False(finger.activeSelf);
+            Do("wait 0.2");
+            Assert.True(finger.activeSelf);
+        });
+    }
+
+    [Fact]
     public void EditorWithoutALevelNumberNeitherSavesNorPreviews()
     {
         InEditorFolder(folder =>
@@ -522,7 +539,7 @@ public class LevelPieceTests : GameTest
         Finger finger = null;
         EngineHost.LoadScene(() =>
         {
-            finger = Make("Finger", 1, 1).AddComponent<Finger>();
+            finger = Make("Finger", 1, 1, Make("parent", 3, 0).transform).AddComponent<Finger>();
             finger.offset = new Vector3(1, 0, 0);
         });
         Time.timeScale = 0;

@@ -237,13 +237,16 @@ public class LibraryTests : GameTest
     public void TextJumpCountsTheTextToTheRoundedEnd()
     {
         var text = new GameObject("num").AddComponent<Text>();
-        text.TextJump(0, 3.14159f, 1, null);
+        bool done = false;
+        text.TextJump(0, 3.14159f, 1, () => done = true);
         EngineHost.Wait(0.5f);
         float mid = float.Parse(text.text);
         Assert.InRange(mid, 0.1f, 3.1f);
         Assert.Equal(mid.ToString("0.#"), text.text);
+        Assert.False(done);
         EngineHost.Wait(0.6f);
         Assert.Equal("3.1", text.text);
+        Assert.True(done);
     }
 
     // 42
@@ -500,9 +503,10 @@ public class LibraryTests : GameTest
         sign.AddSignIn(GameClock.GetGameTime);
         sign.GetSignInfo_Skip(7, out missed);
         Assert.Equal((true, 3), (info.IsHadSingin, info.SigninIndex));
-        // Day 13: 14 % 7 = 0 becomes the last slot.
+        // Day 13: 14 % 7 = 0 becomes the last slot, still of the window of days 7 to 13.
         ServerSays(day0.AddDays(13));
         Assert.Equal(7, sign.GetSignInfo_Skip(7, out missed).SigninIndex);
+        Assert.Equal(new[] { 1, 4, 5, 6 }, missed);
     }
 
     [Fact]
@@ -578,9 +582,13 @@ public class LibraryTests : GameTest
     {
         var wheel = Wheel();
         wheel.GetChild(0).GetComponent<Image>().overrideSprite = new Sprite();
-        int slot = wheel.StartTurn(0, 1, false, 0);
-        EngineHost.Wait(1.1f);
-        Assert.Equal(slot, (int)Math.Round(wheel.localEulerAngles.z) % 360 / 60);
+        for (int spin = 0; spin < 20; spin++)
+        {
+            int slot = wheel.StartTurn(0, 1, false, 0);
+            EngineHost.Wait(1.1f);
+            // The slot whose centre is nearest where the wheel stops.
+            Assert.InRange((wheel.localEulerAngles.z - slot * 60 + 540) % 360 - 180, -30.01f, 30.01f);
+        }
         // No radius keeps the slots where they are; no sprites clears them.
         Assert.Equal(new Vector2(7, 7), wheel.GetChild(3).GetComponent<RectTransform>().anchoredPosition);
         Assert.Null(wheel.GetChild(0).GetComponent<Image>().overrideSprite);

@@ -63,7 +63,7 @@ public class MenuJobsTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Contains("button btnSkip\n", Screen);
         Assert.DoesNotContain("groupHint", Screen);
-        Assert.Contains("text txtTime \"9\"", Screen);
+        Assert.Contains("text txtTime \"9秒\"", Screen);
     }
 
     // Job 7: every level ships its hint file.
@@ -101,7 +101,7 @@ public class MenuJobsTests : GameTest
         Assert.Contains("text txtTime \"7秒\"", Screen);
         Do("click GameView btnRestart\nwait 2");
         Assert.Contains("ClickDestory1", Screen);
-        Assert.Contains("text txtTime \"9\"", Screen);
+        Assert.Contains("text txtTime \"9秒\"", Screen);
         Assert.Contains("progress progress 100/100", Screen);
     }
 
@@ -191,6 +191,18 @@ public class MenuJobsTests : GameTest
         Assert.Equal(1, Info.currLevel);
     }
 
+    // Job 8: the red dot stays while another chapter's envelope waits; each is counted once.
+    [Fact]
+    public void ChapterRedDotCountsEachUnclaimedEnvelopeOnce()
+    {
+        StartWith(("unlock2", 1), ("lockSection", 2));
+        Do("click MainView btnLevel\nclick SectionView btnHome\nclick MainView btnLevel");
+        Assert.Equal(2, Info.sectionRedNum);
+        Do("click SectionView list/0");
+        Assert.Equal(1, Info.sectionRedNum);
+        Assert.True(Info.RedSection.Value);
+    }
+
     // Job 8: the level screen's bar counts the chapter's unlocked levels out of its ten.
     [Fact]
     public void LevelBarCountsTheUnlockedLevelsOfTen()
@@ -257,6 +269,12 @@ public class MenuJobsTests : GameTest
         Assert.False(Info.CheckSection(21));
         Assert.False(Info.IsLockSection(11));
         Assert.False(Info.IsLockLevel(101));
+        // From the chapter before the last, the last chapter's levels wait for its stars.
+        Info.UnLockSection(9);
+        Assert.False(Info.CheckSection(91));
+        Info.AllGetStars = 180;
+        Assert.Equal(10, Info.newSection);
+        Assert.True(Info.CheckSection(95));
     }
 
     // Job 9

@@ -50,7 +50,10 @@ public class RewardJobsTests : GameTest
         PlayerPrefs.SetInt("lockLevel", 10);
         Start();
         WeChatContral.Instance.Pays = true;
+        // Logged in with no withdrawal yet, the history answers {}.
+        WeChatContral.Instance.mWexinIsLogin.Value = true;
         Do("click MainView btnWithDraw");
+        Assert.Contains("WithdrawView [c1=0]", Screen);
         Assert.Matches("text n1 \"恭喜ID:\\d{6}提现(100|150|200)元\"", Screen);
         Do("click WithdrawView btnWithdraw");
         Assert.Equal("提现已提交，请注意微信消息！", Text("WithdrawView", "n56"));
@@ -156,7 +159,8 @@ public class RewardJobsTests : GameTest
     {
         Returning();
         Start();
-        Do("click MainView btnHBRain\nwait 3\nclick HongBaoRainView HongBaoIcon");
+        // A second touch of the same envelope catches nothing more.
+        Do("click MainView btnHBRain\nwait 3\nclick HongBaoRainView HongBaoIcon\nclick HongBaoRainView HongBaoIcon");
         Assert.Equal("已接到红包1个", Text("HongBaoRainView", "txtNum"));
         Do("wait 8");
         // Grade 1 envelopes are 1.00-3.00, so half of one is 0.50-1.50.
@@ -254,6 +258,19 @@ public class RewardJobsTests : GameTest
         Assert.Contains("NewSkinView", Screen);
     }
 
+    [Fact]
+    public void SignInSkinAlreadyOwnedGivesAHint()
+    {
+        Returning("SignData");
+        PlayerPrefs.SetInt("SignNum", 6);
+        PlayerPrefs.SetInt("7", 1);
+        Start();
+        int hints = Info.HaveHints;
+        Do("click MainView btnSigin\nclick SignInView list/6/btnGet");
+        Assert.Contains("loader loder2 ui://MainPanel/hint", Screen);
+        Assert.Equal(hints + 1, Info.HaveHints);
+    }
+
     // Closes whatever prize window a wheel slot opened.
     static void ClosePrize()
     {
@@ -327,21 +344,21 @@ public class RewardJobsTests : GameTest
     public void WheelPaysThePrizeOfTheSlotItStopsOn()
     {
         Returning();
-        PlayerPrefs.SetInt("panNum", 5);
+        PlayerPrefs.SetInt("panNum", 6);
         Start();
         Do("click MainView btnTurntable");
-        for (int spin = 0; spin < 6; spin++)
+        for (int spin = 0; spin < 7; spin++)
         {
             float golds = Info.Golds;
             int hints = Info.HaveHints, pigs = Hongbao.MyPigs;
             bool skin = Info.HaveSkin("6");
-            // Five spins, then the gift they earn draws a prize the same way.
-            if (spin == 5)
+            // Five spins earn the gift, and a sixth keeps it; it draws a prize the same way.
+            if (spin >= 5)
             {
                 Assert.Equal("点击领取神秘礼物！", Text("TurntableView", "txtGit"));
             }
-            string log = Log(() => Do(spin < 5 ? "click TurntableView btnStartFree\nwait 5" : "click TurntableView btnGetGit"));
-            if (spin == 5)
+            string log = Log(() => Do(spin < 6 ? "click TurntableView btnStartFree\nwait 5" : "click TurntableView btnGetGit"));
+            if (spin == 6)
             {
                 Assert.Equal(0, Info.TurntableNum);
             }

@@ -45,6 +45,11 @@ namespace FairyGUI
             callbacks.Add(callback);
         }
 
+        public void Remove(EventCallback1 callback)
+        {
+            callbacks.Remove(callback);
+        }
+
         public void Call(object data)
         {
             EventContext context = new EventContext { sender = owner, data = data };

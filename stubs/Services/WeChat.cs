@@ -1,7 +1,7 @@
 /*
  * Plain stand-in for the WeChat login and withdraw service. Nobody is logged in. Withdraw pays
  * nothing and answers false unless Pays is set; WithdrawHistory answers what was paid, as JSON
- * amount -> count, e.g. {"0.3":1}, or "" when nothing was. Amounts come in units of 1/10000
+ * amount -> count, e.g. {"0.3":1}, or {} when nothing was. Amounts come in units of 1/10000
  * (3000 is 0.3). Every request is logged.
  */
 using System;
@@ -61,8 +61,7 @@ namespace ETModel
             {
                 items.Add("\"" + item.Key + "\":" + item.Value);
             }
-            // Nothing paid: an empty answer.
-            string history = items.Count == 0 ? "" : "{" + string.Join(",", items) + "}";
+            string history = "{" + string.Join(",", items) + "}";
             Debug.Log("WeChatContral.WithdrawHistory " + history);
             onSuccess(history);
         }

@@ -157,6 +157,11 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri);
         }
 
+        // Nothing native to free here.
+        public void Dispose()
+        {
+        }
+
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             fetch = new WebFetch(url);

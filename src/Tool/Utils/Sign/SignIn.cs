@@ -120,9 +120,10 @@ namespace Tool.Utils.Sign
 
             int timeToday = (today - startTime).Days + 1;
             // Example: start day 0, today day 9, orderDistance 7 gives timeToday 10 and loopTime
-            // 1, so the window holds days 7 to 13. Today (i = 2, today's slot 3) is skipped, and
-            // other unmarked days, future ones included, come back as i + 1.
-            int loopTime = timeToday / orderDistance;
+            // 1, so the window holds days 7 to 13; on day 6 (timeToday 7) it is still days 0 to 6.
+            // Today (i = 2, today's slot 3) is skipped, and other unmarked days, future ones
+            // included, come back as i + 1.
+            int loopTime = (timeToday - 1) / orderDistance;
             //最近的是第几轮滚动抽屉的时间
             DateTime tempDatetime = new DateTime(mSignInfoData.StartTime.Year,mSignInfoData.StartTime.Month,mSignInfoData.StartTime.Day).AddDays(loopTime * orderDistance);
             //新建一个列表，保存 这几天的时间
