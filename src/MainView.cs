@@ -94,8 +94,8 @@ public class MainView:UiBase
         UiObjs["loadSkin"].asLoader.url = UIPackage.GetItemURL(nameof(MainPanel), Util.Singleton<MyGameInfo>.Instance.currSkin.ToString());
         // Splits the "F2" text into integer and fractional parts; for 3.45 the first field gets
         // "3" and the second "45".
-        UiObjs["txtFenhong"].asTextField.text = Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2").Substring(0, Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2").Length - 3);
         var text = Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.dayEarnings.ToString("F2");
+        UiObjs["txtFenhong"].asTextField.text = text.Substring(0, text.Length - 3);
         UiObjs["txtFenhong2"].asTextField.text = text.Substring(text.Length - 2, 2);
         UiObjs["hintSection"].asGraph.visible = Util.Singleton<MyGameInfo>.Instance.RedSection.Value;
 
