@@ -411,7 +411,7 @@ public class MainView:UiBase
             // Stops the running fill tween so ShowGetGold can start a fresh one from zero.
             tween.Kill();
         }
-        if (!Util.Singleton<MyGameInfo>.Instance.IsClick(27))
+        if (!Util.Singleton<MyGameInfo>.Instance.IsClick((int)BtnId.time))
         {
             Util.Singleton<AdControl>.Instance.SendEvent("time_hbp");
         }
