@@ -244,7 +244,7 @@ public class BoxView : UiBase
             UiObjs["groupKey"].asGroup.visible = true;
             UiObjs["btnNo"].asButton.visible = false;
 
-            HintItemVideo();
+            HideItemVideo();
             Refresh();
 
             // Replaying the remembered tap after the keys and key icons are restored lets it spend
@@ -289,7 +289,7 @@ public class BoxView : UiBase
     /// <summary>
     /// Both loops assume the list holds the nine items set in OnShown.
     /// </summary>
-    private void HintItemVideo()
+    private void HideItemVideo()
     {
         for (int i = 0; i < 9; i++)
         {
@@ -327,7 +327,7 @@ public class BoxView : UiBase
     {
     }
 
-    private void HintAD()
+    private void HideAD()
     {
         Singleton<AdControl>.Instance.HideMessageAd();
     }

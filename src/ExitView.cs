@@ -25,7 +25,7 @@ public class ExitView : UiBase
         });
         UiObjs["btnNo"].asButton.onClick.Add(() =>
         {
-            Hind();
+            HideNow();
         });
     }
 
@@ -33,7 +33,7 @@ public class ExitView : UiBase
     /// <summary>
     /// Hides without the hide animation.
     /// </summary>
-    private void Hind()
+    private void HideNow()
     {
         HideImmediately();
       

@@ -43,7 +43,7 @@ public class FailView : UiBase
         Singleton<AdControl>.Instance.ShowRwAd("level_up_lucky_video", () => {
             Singleton<MyGameInfo>.Instance.panNum += 1;
             Singleton<UiManager>.Instance.ShowWind("TurntableView");
-            HintAD();
+            HideAD();
             // Set after a wheel ad so the next restart skips the interstitial.
             Singleton<MyGameInfo>.Instance.luckyN = 1;
         }, null, null);
@@ -104,7 +104,7 @@ public class FailView : UiBase
         UiObjs["btnLucky"].asButton.touchable = b;
         UiObjs["btnLevel"].asButton.touchable = b;
     }
-    private void HintAD()
+    private void HideAD()
     {
         Singleton<AdControl>.Instance.HideMessageAd();
     }
@@ -112,6 +112,6 @@ public class FailView : UiBase
     {
         base.OnHide();
         // The message ad is also removed on any hide, whichever button closed the window.
-        HintAD();
+        HideAD();
     }
 }

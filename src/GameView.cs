@@ -265,7 +265,7 @@ public class GameView : UiBase
             if (Util.Singleton<MyGameInfo>.Instance.currLevel == 1)
             {
                 //隐藏第一关游戏摆放手指
-                Util.Singleton<MyGameManager>.Instance.HindFinger();
+                Util.Singleton<MyGameManager>.Instance.HideFinger();
             }
 
             // Levelstart is sent only when IsClick is false for currLevel+1000. The offset keeps
@@ -371,7 +371,7 @@ public class GameView : UiBase
         UiObjs["txtTime"].asTextField.color =Color.black;
         UiObjs["txtTime"].asTextField.scale=Vector2.one;
         UiObjs["groupGuide"].asGroup.visible =false;
-        Util.Singleton<MyGameManager>.Instance.HindFinger();
+        Util.Singleton<MyGameManager>.Instance.HideFinger();
         isStart=false;
         KillTween();
     }

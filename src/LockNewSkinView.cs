@@ -63,7 +63,7 @@ public class LockNewSkinView : UiBase
             Util.Singleton<AdControl>.Instance.HideBanner();
         }
 
-        private void HintAD()
+        private void HideAD()
         {
             Util.Singleton<AdControl>.Instance.HideMessageAd();
         }

@@ -246,7 +246,7 @@ public class MyGameManager : Singleton<MyGameManager>
         AudioController.Play("boon");
         // Setting the water flag here also stops FallInWater from firing after a failure.
         isWater = true;
-        HindFinger();
+        HideFinger();
         Singleton<AdControl>.Instance.MySendEvent(Singleton<MyGameInfo>.Instance.currLevel.ToString(), 3, ReckonTime.GetRunTime - levelTimes); 
     }
 
@@ -512,7 +512,7 @@ public class MyGameManager : Singleton<MyGameManager>
     }
 
     //隐藏提示手指
-    public void HindFinger()
+    public void HideFinger()
     {
         fingerHint.gameObject.SetActive(false);
     }

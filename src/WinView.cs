@@ -122,13 +122,13 @@ public class WinView :UiBase
         {
             Singleton<MyGameInfo>.Instance.propType = 0;
             Singleton<UiManager>.Instance.ShowWind("GetPropView");
-            HintAD();
+            HideAD();
             Singleton<MyGameInfo>.Instance.fengHongPro = 0;
         }
         else if (Singleton<MyGameInfo>.Instance.keys >= 3)
         {
             Singleton<UiManager>.Instance.ShowWind("BoxView");
-            HintAD();
+            HideAD();
         }
         else
         {
@@ -185,7 +185,7 @@ public class WinView :UiBase
         Singleton <AdControl>.Instance.ShowRwAd("level_up_lucky_video", ()=> {
             Singleton<MyGameInfo>.Instance.panNum += 1;
             Singleton<UiManager>.Instance.ShowWind("TurntableView");
-            HintAD();
+            HideAD();
             Singleton<MyGameInfo>.Instance.luckyN = 1;
         });
     }
@@ -335,7 +335,7 @@ public class WinView :UiBase
         Singleton<AdControl>.Instance.SendEvent("level_win", Singleton<MyGameInfo>.Instance.currLevel.ToString());
     }
 
-    void HintAD()
+    void HideAD()
     {
         Singleton<AdControl>.Instance.HideMessageAd();
     }
@@ -343,7 +343,7 @@ public class WinView :UiBase
     protected override void OnHide()
     {
         base.OnHide();
-        HintAD();
+        HideAD();
         tween.Kill();
         Singleton<MyGameInfo>.Instance.UpdataKeys -= Instance_UpdataKeys;
     }
