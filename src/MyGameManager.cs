@@ -52,12 +52,12 @@ public class MyGameManager : Singleton<MyGameManager>
     /// The win, fail, refresh and awaken interstitial settings, filled from the ad params.
     /// </summary>
     int winStart;
-    int failStar;
+    int failStart;
     int winInterval;
     int failInterval;
-    int refreshStar;
+    int refreshStart;
     int refreshInterval;
-    int awakenStar;
+    int awakenStart;
     int awakenInterval;
     #endregion
 
@@ -162,39 +162,39 @@ public class MyGameManager : Singleton<MyGameManager>
                 winInterval = int.Parse(winExtraParams.Split(',')[1]);
             }
             // The requests are chained, so a failure in one parse stops the ones after it.
-            Singleton<AdControl>.Instance.GetAdIntExtraParams("level_fail", (inf) =>
+            Singleton<AdControl>.Instance.GetAdIntExtraParams("level_fail", (failInfo) =>
             {
-                Debug.Log("失败插屏信息：" + inf);
-                failExtraParams = inf;
+                Debug.Log("失败插屏信息：" + failInfo);
+                failExtraParams = failInfo;
 
                 //失败插屏 
                 if (failExtraParams.Length > 0)
                 {
-                    failStar = int.Parse(failExtraParams.Split(',')[0]);
+                    failStart = int.Parse(failExtraParams.Split(',')[0]);
                     failInterval = int.Parse(failExtraParams.Split(',')[1]);
                 }
 
-                Singleton<AdControl>.Instance.GetAdIntExtraParams("restart_game", (inff) =>
+                Singleton<AdControl>.Instance.GetAdIntExtraParams("restart_game", (refreshInfo) =>
                 {
-                    Debug.Log("刷新插屏信息：" + inff);
-                    refreshExtraParams = inff;
+                    Debug.Log("刷新插屏信息：" + refreshInfo);
+                    refreshExtraParams = refreshInfo;
 
                     //刷新插屏 
                     if (refreshExtraParams.Length > 0)
                     {
-                        refreshStar = int.Parse(refreshExtraParams.Split(',')[0]);
+                        refreshStart = int.Parse(refreshExtraParams.Split(',')[0]);
                         refreshInterval = int.Parse(refreshExtraParams.Split(',')[1]);
                     }
 
-                    Singleton<AdControl>.Instance.GetAdIntExtraParams("game_awaken", (inffff) =>
+                    Singleton<AdControl>.Instance.GetAdIntExtraParams("game_awaken", (awakenInfo) =>
                     {
-                        Debug.Log("唤醒插屏信息：" + inffff);
-                        awakenExtraParams = inffff;
+                        Debug.Log("唤醒插屏信息：" + awakenInfo);
+                        awakenExtraParams = awakenInfo;
 
                         //唤醒插屏 
                         if (awakenExtraParams.Length > 0)
                         {
-                            awakenStar = int.Parse(awakenExtraParams.Split(',')[0]);
+                            awakenStart = int.Parse(awakenExtraParams.Split(',')[0]);
                             awakenInterval = int.Parse(awakenExtraParams.Split(',')[1]);
                         }
                     });
@@ -564,7 +564,7 @@ public class MyGameManager : Singleton<MyGameManager>
         if (failExtraParams != null && failExtraParams.Length > 0)
         { 
             //失败插屏 
-            if (level < failStar)
+            if (level < failStart)
             {
                 return false;
             }
@@ -584,7 +584,7 @@ public class MyGameManager : Singleton<MyGameManager>
         if (refreshExtraParams != null && refreshExtraParams.Length > 0)
         {
             //刷新插屏 
-            if (level < refreshStar)
+            if (level < refreshStart)
             {
                 return false;
             }
@@ -605,7 +605,7 @@ public class MyGameManager : Singleton<MyGameManager>
         if (awakenExtraParams != null && awakenExtraParams.Length > 0)
         {
             //唤醒插屏 
-            if (level < awakenStar)
+            if (level < awakenStart)
             {
                 return false;
             }
