@@ -76,7 +76,7 @@ public class HongbaoInfo
         if (newGrade != grade)
         {
             grade = newGrade;
-            gradeConfig = Singleton<MyGameInfo>.Instance.GetGradeConfigConfig(grade);
+            gradeConfig = Singleton<MyGameInfo>.Instance.GetGradeConfig(grade);
         }
 
     }

@@ -60,7 +60,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
 
    public int fengHongInv = 4;
 
-    SectionConfig nextSsectionConfig;
+    SectionConfig nextSectionConfig;
     public int maxTime = 1;
     public int eachGold = 1;
     public float eachTime = 60;
@@ -90,7 +90,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
 
         // GetSectionConfig falls back to earlier ids, so past the last chapter this holds the last
         // chapter's config.
-        nextSsectionConfig = GetSectionConfig(currSection+1);
+        nextSectionConfig = GetSectionConfig(currSection+1);
 
 
         // Reassigning fires events and sets the coin grade, which GetHongbao needs.
@@ -385,14 +385,14 @@ public class MyGameInfo : Singleton<MyGameInfo>
         PlayerPrefs.SetInt("unlock" + n, 1);
         // Uses the config held before this call, so the next chapter's first level opens even when
         // n is past maxSection.
-        PlayerPrefs.SetInt("lock" + nextSsectionConfig.startLevel, 1);
+        PlayerPrefs.SetInt("lock" + nextSectionConfig.startLevel, 1);
         if (n >maxSection)
         {
             return;
         }
         newSection = n;
 
-        nextSsectionConfig = GetSectionConfig(n + 1);
+        nextSectionConfig = GetSectionConfig(n + 1);
         UnityEngine.Debug.Log("解锁第"+n+"章");
 
         RedSection.Value = true;
@@ -505,7 +505,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
             return true;
 
         }
-        if (nextSsectionConfig.startLevel > level )
+        if (nextSectionConfig.startLevel > level )
         {
             return true;
         }
@@ -611,9 +611,9 @@ public class MyGameInfo : Singleton<MyGameInfo>
             PlayerPrefs.SetInt("allStars", value);
 
             //解锁章节
-            if (value>= nextSsectionConfig.unlockStars && nextSsectionConfig.id > newSection)
+            if (value>= nextSectionConfig.unlockStars && nextSectionConfig.id > newSection)
             {
-                UnLockSection(nextSsectionConfig.id);
+                UnLockSection(nextSectionConfig.id);
             }
         }
     }
@@ -638,7 +638,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
     /// </summary>
     /// <param name="grade"></param>
     /// <returns></returns>
-    public HongBaoConfig GetGradeConfigConfig(int grade)
+    public HongBaoConfig GetGradeConfig(int grade)
     {
         return _eeDataManager.Get<HongBaoConfig>(grade);
 
