@@ -22,10 +22,9 @@ public static class EventTriggerExtension
         {
             trigger.triggers = new List<EventTrigger.Entry>();
         }
-        UnityAction<BaseEventData> callback = new UnityAction<BaseEventData>(action);
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = eventID;
-        entry.callback.AddListener(callback);
+        entry.callback.AddListener(action);
 
         trigger.triggers.Add(entry);
     }

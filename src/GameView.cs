@@ -343,7 +343,7 @@ public class GameView : UiBase
     {
         if (tween!=null)
         {
-            tween.Kill();;
+            tween.Kill();
         }
         if (gtween!=null)
         {

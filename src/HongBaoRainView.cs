@@ -128,7 +128,7 @@ public class HongBaoRainView : UiBase {
         UiObjs["txtNum"].asTextField.text = "已接到红包" + num + "个";
         var graph = sender.GetChild("n1").asGraph;
         // The pooled effect is wrapped into graph n1 so it plays inside the UI tree at unit scale.
-        var go = (Component)Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_hongbaoRun", Vector3.zero, Quaternion.identity);
+        var go = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_hongbaoRun", Vector3.zero, Quaternion.identity);
         var goWrapper = new GoWrapper(go.gameObject);
         graph.SetNativeObject(goWrapper);
         go.transform.localScale = new Vector3(1, 1, 1);

@@ -110,7 +110,7 @@ public class HongbaoInfo
 
       // Halves and truncates to cents, e.g. 0.37 gives 0.18; a floor of 0.01 keeps it from
       // reaching zero.
-      float num= (float)((int)(GetHongbao() / 2 * 100)*1.0f) / 100;
+      float num= (int)(GetHongbao() / 2 * 100) / 100f;
 
         if (num<0.01f)
         {
@@ -403,10 +403,10 @@ public class HongbaoInfo
         }
         // Sorts only the amounts, in descending order; the id and avatar lists keep their
         // insertion order.
-        dividendlist.Sort(new Comparison<int>((int x, int y) =>
+        dividendlist.Sort((x, y) =>
         {
             return -x.CompareTo(y);
-        }));
+        });
         SaveGame.Save<List<int>>("fengHongNum", dividendlist);
         SaveGame.Save<List<int>>("fengHongId", iDlist);
         SaveGame.Save<List<int>>("fengHongHead", headlist);

@@ -23,7 +23,7 @@ public class MainGame : MonoBehaviour {
         Application.targetFrameRate = 60;//设定帧率每秒60帧
         // 0.5622189 is about 9/16, so on a 1080x1920 screen the factor is about 1.0 and the size
         // stays 5; taller screens get a larger view.
-        Camera.main.orthographicSize = 5 * (0.5622189f * Screen.height / (float)Screen.width);
+        Camera.main.orthographicSize = 5 * (0.5622189f * Screen.height / Screen.width);
         GRoot.inst.height = Screen.height;
         GRoot.inst.width = Screen.width;
 
@@ -32,7 +32,7 @@ public class MainGame : MonoBehaviour {
         //禁止多点同时操作
         Input.multiTouchEnabled = false;
         // Scaled by the same ratio as the camera so the plane keeps filling the view.
-        plan.localScale *= (0.5622189f * Screen.height / (float)Screen.width);
+        plan.localScale *= (0.5622189f * Screen.height / Screen.width);
     }
 
     void Start()

@@ -203,7 +203,7 @@ public class MainView:UiBase
         UiManager.Instance.ShowWind(nameof(ObtainView));
         UiObjs["btnGet"].asButton.visible = false;
         Util.Singleton<MyGameInfo>.Instance.UpdateSecond -= Instance_UpdateSecond;
-        Util.Singleton<MyGameInfo>.Instance.UpdateSecond += Instance_UpdateSecond; ;
+        Util.Singleton<MyGameInfo>.Instance.UpdateSecond += Instance_UpdateSecond;
     }
 
     private void OnTurntable(EventContext context)

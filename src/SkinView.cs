@@ -31,7 +31,7 @@ public class SkinView : UiBase
     {
         base.OnInit();
        
-        (UiObjs["btnBack"].asButton).onClick.Add(OnBack);
+        UiObjs["btnBack"].asButton.onClick.Add(OnBack);
         list = UiObjs["list"].asList;
         list.itemRenderer = OnItemRenderer;
         list.onClickItem.Add(OnClickItem);
@@ -251,6 +251,6 @@ public class SkinView : UiBase
         base.OnHide();
         // Removes the subscription added in OnShown so a hidden view is not refreshed by skin
         // changes.
-        Util.Singleton<MyGameInfo>.Instance.UpdataSkin -= new MyGameInfo.ChangeGolds(Instance_UpdataSkin);
+        Util.Singleton<MyGameInfo>.Instance.UpdataSkin -= Instance_UpdataSkin;
     }
 }

@@ -33,7 +33,7 @@ public class Sprinkler : MonoBehaviour
             // to 99, nine times in a hundred.
             if (Random.Range(0, 100) > 100 - m_RandomFactor)
             {
-                var gameObject = Instantiate(m_Prefab) as GameObject;
+                var gameObject = Instantiate(m_Prefab);
                 gameObject.transform.position = spline.GetPosition(i);
                 if (m_UseNormals)
                 {

@@ -26,7 +26,7 @@ public class StrategyView : UiBase
     {
         base.OnInit();
        
-        (UiObjs["btnBaclk"].asButton).onClick.Add(OnClose);
+        UiObjs["btnBaclk"].asButton.onClick.Add(OnClose);
     }
 
     private void OnClose(FairyGUI.EventContext context)

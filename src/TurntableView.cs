@@ -40,12 +40,12 @@ public class TurntableView:UiBase
         base.OnInit();
         pan = UiObjs["Pan"].asCom;
 
-        (UiObjs["btnStart"].asButton).onClick.Add(OnStart);
-        (UiObjs["btnStartFree"].asButton).onClick.Add(OnStartFree);
+        UiObjs["btnStart"].asButton.onClick.Add(OnStart);
+        UiObjs["btnStartFree"].asButton.onClick.Add(OnStartFree);
         
-        (UiObjs["btnNo"].asButton).onClick.Add(OnNo);
-        (UiObjs["btnBack"].asButton).onClick.Add(OnClose);
-        (UiObjs["btnGetGit"].asButton).onClick.Add(OnGetGit);
+        UiObjs["btnNo"].asButton.onClick.Add(OnNo);
+        UiObjs["btnBack"].asButton.onClick.Add(OnClose);
+        UiObjs["btnGetGit"].asButton.onClick.Add(OnGetGit);
         configs = Util.Singleton<MyGameInfo>.Instance.GetList<PanConfig>();
        
         // Spawns the chest effect once at init and places it in the wheel's holder graph; the
@@ -136,10 +136,10 @@ public class TurntableView:UiBase
            {
                cur = a;
            }, Util.Singleton<MyGameInfo>.Instance.HaveHints, 0.5f).
-           OnUpdate(new DG.Tweening.TweenCallback(() =>
+           OnUpdate(() =>
            {
                UiObjs["txtHint"].asTextField.text = cur.ToString();
-           }));
+           });
     }
 
     private void Instance_UpdataGolds()
@@ -386,6 +386,6 @@ public class TurntableView:UiBase
     {
         base.OnHide();
         // Removes the hint subscription added in OnShown.
-        Util.Singleton<MyGameInfo>.Instance.UpdataHints -= new MyGameInfo.ChangeGolds(Instance_UpdataHints);
+        Util.Singleton<MyGameInfo>.Instance.UpdataHints -= Instance_UpdataHints;
     }
 }
