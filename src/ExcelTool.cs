@@ -19,12 +19,10 @@ public class ExcelTool
         // Assets/Resources/FileData\a.txt.
         string url = string.Format("{0}\\{1}.txt", Application.dataPath + CREAT_PATH, key);//存储路径
 
-        string str = text;
-
         if (!File.Exists(url))
         {
             StreamWriter sw1 = File.CreateText(url);
-            sw1.Write(str);
+            sw1.Write(text);
             sw1.Close();
         }
         else
@@ -32,7 +30,7 @@ public class ExcelTool
             // Clearing and then appending leaves only the new text, the same result as the create
             // branch above.
             File.WriteAllText(url, string.Empty);
-            File.AppendAllText(url, str);
+            File.AppendAllText(url, text);
         }
     }
     public static void SaveAsLocalFile(string key,string text,string fileName)
@@ -40,18 +38,16 @@ public class ExcelTool
         // fileName becomes a subfolder: key "a" with fileName "b" gives .../FileData/b\a.txt.
         string url = string.Format("{0}\\{1}.txt", Application.dataPath + "/Resources/FileData/" + fileName, key);//存储路径
 
-        string str = text;
-
         if (!File.Exists(url))
         {
             StreamWriter sw1 = File.CreateText(url);
-            sw1.Write(str);
+            sw1.Write(text);
             sw1.Close();
         }
         else
         {
             File.WriteAllText(url, string.Empty);
-            File.AppendAllText(url, str);
+            File.AppendAllText(url, text);
         }
     }
     /// <summary>

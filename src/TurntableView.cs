@@ -149,7 +149,7 @@ public class TurntableView:UiBase
 
     /// <summary>
     /// Returns a slot number from 1 to 8 with weights: r.Next(0,100) gives 0..99, so 0..65 (66%)
-    /// picks 1, 3 or 5; 66..90 (25%) picks 2 or 7; 91..99 (9%) picks 4 or 8. Slhaving 6 never comes
+    /// picks 1, 3 or 5; 66..90 (25%) picks 2 or 7; 91..99 (9%) picks 4 or 8. Slot 6 never comes
     /// up.
     /// </summary>
     private int GetEndNum()

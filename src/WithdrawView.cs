@@ -339,11 +339,11 @@ public class WithdrawView : UiBase
             UpdateList();
         });
 
-        WeChat_AndroidHelps.Callback historyCallback1 = new WeChat_AndroidHelps.Callback((historyMessage) =>
+        WeChat_AndroidHelps.Callback historyFailCallback = new WeChat_AndroidHelps.Callback((historyMessage) =>
         {
             Debug.Log("获取提现记录失败：" + historyMessage);
         });
-        WeChatContral.Instance.WithdrawHistory(historyCallback, historyCallback1);
+        WeChatContral.Instance.WithdrawHistory(historyCallback, historyFailCallback);
     }
 
 
