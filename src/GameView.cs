@@ -85,7 +85,7 @@ public class GameView : UiBase
         UiObjs["btnSkip"].asButton.visible =false;
         UiObjs["btnHint"].asButton.visible =true;
         UiObjs["groupGuide"].asGroup.visible =false;
-        SetDefultValue();
+        SetDefaultValue();
         Util.Singleton<MyGameManager>.Instance.EndHint+=Instance_EndHint;
         Util.Singleton<MyGameManager>.Instance.OnWin+=Instance_OnWin;
         Util.Singleton<MyGameManager>.Instance.OnFail+=Instance_OnFail;
@@ -221,7 +221,7 @@ public class GameView : UiBase
     private void Instance_ClickStart()
     {
         // ClickStart can be raised repeatedly, and isStart keeps a second countdown from starting.
-        // SetDefultValue clears it so the next click starts again.
+        // SetDefaultValue clears it so the next click starts again.
         if (isStart)
         {
             return;
@@ -363,7 +363,7 @@ public class GameView : UiBase
     /// Restores the state from before the level starts and kills every tween. Shared by show,
     /// restart and hint.
     /// </summary>
-    private void SetDefultValue()
+    private void SetDefaultValue()
     {
         stars =3;
         UiObjs["progress"].asProgress.value =100;
@@ -408,7 +408,7 @@ public class GameView : UiBase
             Util.Singleton<AdControl>.Instance.SendEvent("restart_game",Util.Singleton<MyGameInfo>.Instance.currLevel.ToString());
         }
         Util.Singleton<MyGameManager>.Instance.ReStart();
-        SetDefultValue();
+        SetDefaultValue();
 
 
     }
@@ -446,7 +446,7 @@ public class GameView : UiBase
             Util.Singleton<MyGameInfo>.Instance.HaveHints-=1;
              // Resets the countdown and stars before showing the hint, so the player starts the
              // level over after watching it.
-             SetDefultValue();
+             SetDefaultValue();
             UiObjs["groupHint"].asGroup.visible =true;
             Util.Singleton<MyGameManager>.Instance.Hint();
             
@@ -462,7 +462,7 @@ public class GameView : UiBase
         else
         {
             Util.Singleton<AdControl>.Instance.ShowRwAd("point_video",()=>{
-                SetDefultValue();
+                SetDefaultValue();
                 UiObjs["groupHint"].asGroup.visible =true;
                 Util.Singleton<MyGameManager>.Instance.Hint();
                 

@@ -21,38 +21,38 @@ public class GetPropView : UiBase
         UiObjs["btnGet"].asButton.onClick.Add(OnGet);
 
 
-        Transform tranEffeftScope = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_qiandao", Vector2.zero, Quaternion.identity);
+        Transform tranEffectScope = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_qiandao", Vector2.zero, Quaternion.identity);
         GGraph h1 = UiObjs["h1"].asGraph;
-        tranEffeftScope.localPosition =Vector3.zero;
-        GoWrapper wrapper = new GoWrapper(tranEffeftScope.gameObject);
+        tranEffectScope.localPosition =Vector3.zero;
+        GoWrapper wrapper = new GoWrapper(tranEffectScope.gameObject);
         h1.SetNativeObject(wrapper);
 
 
 
-        Transform tranEffeftScope1 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_shanxx", Vector2.zero, Quaternion.identity);
+        Transform tranEffectScope1 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_shanxx", Vector2.zero, Quaternion.identity);
         GGraph h2 = UiObjs["h2"].asGraph;
-        tranEffeftScope1.localPosition =Vector3.zero;
-        GoWrapper wrapper02 = new GoWrapper(tranEffeftScope1.gameObject);
+        tranEffectScope1.localPosition =Vector3.zero;
+        GoWrapper wrapper02 = new GoWrapper(tranEffectScope1.gameObject);
         h2.SetNativeObject(wrapper02);
 
 
-        Transform tranEffeftScope2 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_shanxx", Vector2.zero, Quaternion.identity);
+        Transform tranEffectScope2 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_shanxx", Vector2.zero, Quaternion.identity);
         GGraph h3 = UiObjs["h3"].asGraph;
-        tranEffeftScope2.localPosition =Vector3.zero;
-        GoWrapper wrapper03 = new GoWrapper(tranEffeftScope2.gameObject);
+        tranEffectScope2.localPosition =Vector3.zero;
+        GoWrapper wrapper03 = new GoWrapper(tranEffectScope2.gameObject);
         h3.SetNativeObject(wrapper03);
 
 
-        Transform tranEffeftScope3 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_shanxx", Vector2.zero, Quaternion.identity);
+        Transform tranEffectScope3 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("effect_shanxx", Vector2.zero, Quaternion.identity);
         GGraph h4 = UiObjs["h4"].asGraph;
-        tranEffeftScope3.localPosition =Vector3.zero;
-        GoWrapper wrapper04 = new GoWrapper(tranEffeftScope3.gameObject);
+        tranEffectScope3.localPosition =Vector3.zero;
+        GoWrapper wrapper04 = new GoWrapper(tranEffectScope3.gameObject);
         h4.SetNativeObject(wrapper04);
 
-        Transform tranEffeftScope4 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("uieffect_caidai", Vector2.zero, Quaternion.identity);
+        Transform tranEffectScope4 = Util.Singleton<MyGameManager>.Instance.pool.Spawn("uieffect_caidai", Vector2.zero, Quaternion.identity);
         GGraph holder = UiObjs["holder"].asGraph;
-        tranEffeftScope4.localPosition =Vector3.zero;
-        GoWrapper wrapper05 = new GoWrapper(tranEffeftScope4.gameObject);
+        tranEffectScope4.localPosition =Vector3.zero;
+        GoWrapper wrapper05 = new GoWrapper(tranEffectScope4.gameObject);
         holder.SetNativeObject(wrapper05);
     }
 

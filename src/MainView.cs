@@ -359,14 +359,14 @@ public class MainView:UiBase
     {
         UiObjs["GetGold"].asCom.GetChild("img11").asImage.visible = false;
         imgYellow.fillAmount = 0;
-        CountDowe();
+        CountDown();
     }
 
     /// <summary>
     /// Each tween fills the bar over eachTime seconds, then adds eachGold and restarts until the
     /// count reaches 60.
     /// </summary>
-    private void CountDowe()
+    private void CountDown()
     {
         if (curGolds >= 60)
         {
@@ -382,7 +382,7 @@ public class MainView:UiBase
                 {
                     curGolds += Util.Singleton<MyGameInfo>.Instance.eachGold;
                     txtGetGold.text = curGolds.ToString();
-                    CountDowe();
+                    CountDown();
                 });
         if (curGolds < 1)
         {

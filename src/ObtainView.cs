@@ -66,7 +66,7 @@ public class ObtainView:UiBase
         {
             Util.Singleton<MyGameInfo>.Instance.hongbaoInfo.haveNewHongbao = 1;
         }
-        Refesh();
+        Refresh();
     }
 
     private void OnGet(EventContext context)
@@ -100,7 +100,7 @@ public class ObtainView:UiBase
                 UiObjs["btnGet"].asButton.visible = true;
                 isDouble = true;
                 Util.Singleton<MyGameInfo>.Instance.haveVideoing = true;
-                Refesh();
+                Refresh();
 
                 if (!Util.Singleton<MyGameInfo>.Instance.IsClick(16)&& type == "hb_double_video")
                 {
@@ -145,7 +145,7 @@ public class ObtainView:UiBase
     /// Counts the credited amount up from 0 and the balance up from its previous value over half a
     /// second.
     /// </summary>
-    private void Refesh()
+    private void Refresh()
     {      
         UiObjs["groupBig"].asGroup.visible = false;
         UiObjs["groupMin"].asGroup.visible = true;

@@ -233,10 +233,10 @@ public class WinView :UiBase
     {
         UiObjs["GetGold"].asCom.GetChild("img11").asImage.visible = false;
         imgYellow.fillAmount = 0;
-        CountDowe();
+        CountDown();
     }
 
-    void CountDowe()
+    void CountDown()
     {
         // 60 is the cap. The recursion stops here, and SetUpper shows the full bar.
         if(curGolds >= 60)
@@ -257,7 +257,7 @@ public class WinView :UiBase
             {
                 curGolds += Util.Singleton<MyGameInfo>.Instance.eachGold;
                 txtGetGold.text = curGolds.ToString();
-                CountDowe();
+                CountDown();
             }).SetEase(Ease.Linear);
         // n16 is shown only when at least one coin can be collected, which matches the guard in
         // OnGetGold.
