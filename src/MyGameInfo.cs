@@ -258,7 +258,7 @@ public class MyGameInfo : Singleton<MyGameInfo>
     }
 
 
-    public void  UpdateESceond()
+    public void  UpdateEachSecond()
     {
         UpdateSecond?.Invoke();
     }

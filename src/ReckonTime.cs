@@ -33,7 +33,7 @@ public class ReckonTime : MonoBehaviour
             {
                 callTime = 0;
                 mSeconds = mSeconds + 1;
-                Singleton<MyGameInfo>.Instance.UpdateESceond();
+                Singleton<MyGameInfo>.Instance.UpdateEachSecond();
 
                 if (mSeconds % 60 == 0)
                 {
